@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using UnityEngine.Advertisements;
 
 /// <summary>
