@@ -10,6 +10,7 @@ public static class Scenes {
 	public static void Register () {
 		Engine.Register("Start", BuildStart);
 		Engine.Register("Game", BuildGame);
+		Engine.Register("Jump", BuildJump);
 	}
 
 	static GameObject Make (string name, Transform parent = null, float x = 0.0f, float y = 0.0f) {
@@ -123,5 +124,53 @@ public static class Scenes {
 
 		Button("Start", null, -1.0f, -5.0f, game.OnStart);
 		Button("Reset", null, 1.0f, -5.0f, game.OnReset);
+	}
+
+	static RawImage[] Digits (string name, Transform parent, float y) {
+		RawImage[] digits = new RawImage[3];
+		for(int i = 0; i < 3; ++i) {
+			digits[i] = Make<RawImage>(name + i, parent, 40.0f * (i - 1), y);
+		}
+		return digits;
+	}
+
+	static void BuildJump () {
+		Transform prefabs = Prefabs();
+		Make("Main Camera").AddComponent<Camera>();
+		GameObject background = Make("Background");
+		Make<Star>("Stars").m_start = Make<SpriteRenderer>("Star", prefabs).gameObject;
+
+		Transform level = Make("Level").transform;
+		GameScript script = Make<GameScript>("GameScript", level);
+		script.m_background = background;
+		// Ball and walls are boxes of size 0.01 times their scale: the ball 0.5 across, a wall 0.2 high.
+		// A wall's box covers only half of the width that GameScript spaces the walls by, so each row
+		// has gaps that the ball can swing through.
+		script.m_ball = Make("Ball", level, 0.0f, -3.0f);
+		script.m_ball.transform.localScale = Vector3.one * 50.0f;
+		script.m_ball.AddComponent<Ball>();
+		script.m_ball.AddComponent<Collider2D>().size = new Vector3(0.01f, 0.01f, 1.0f);
+		script.m_wall = Make("Wall", level, 0.0f, -4.2f);
+		script.m_wall.transform.localScale = new Vector3(4200.0f, 20.0f, 1.0f);
+		script.m_wall.AddComponent<Wall>();
+		script.m_wall.AddComponent<Collider2D>().size = new Vector3(0.005f, 0.01f, 1.0f);
+
+		script.m_particle = Make("Trail", prefabs);
+		script.m_particle.AddComponent<Particle>();
+		script.m_particle.AddComponent<SpriteRenderer>();
+		script.m_fire = Make("Spark", prefabs);
+		script.m_fire.AddComponent<Fire>();
+		script.m_fire.AddComponent<SpriteRenderer>();
+
+		script.m_uiScore = Digits("Score", null, 300.0f);
+		script.m_popupGameOver = Make("GameOver");
+		Transform over = script.m_popupGameOver.transform;
+		script.m_uiGameoverScore = Digits("GameOverScore", over, 100.0f);
+		script.m_uiGameoverBestscore = Digits("BestScore", over, 50.0f);
+		Button("Retry", over, 0.0f, -50.0f, script.OnRetry);
+		Button("Home", over, -100.0f, -150.0f, script.OnHome);
+		Button("Share", over, 0.0f, -150.0f, script.OnShare);
+		Button("Rank", over, 100.0f, -150.0f, script.OnRank);
+		Button("Ad", over, 0.0f, -200.0f, script.ShowAd);
 	}
 }

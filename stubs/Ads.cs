@@ -53,9 +53,15 @@ namespace GoogleMobileAds.Api
 
 namespace UnityEngine.Advertisements
 {
+	using System;
+
 	public static class Advertisement
 	{
-		public static bool IsReady() { return false; }
+		public static bool IsReady()
+		{
+			Console.WriteLine("no ad is ready (stand-in)");
+			return false;
+		}
 		public static void Show() { }
 	}
 }
