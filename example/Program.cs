@@ -49,7 +49,7 @@ public static class Program {
 			break;
 		case "look":
 			foreach(Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) {
-				string what = t.GetComponent<Text>() is Text text ? "\"" + text.text.Replace('\n', ' ') + "\""
+				string what = t.GetComponent<Text>() is Text text && text.enabled ? "\"" + text.text.Replace('\n', ' ') + "\""
 					: t.GetComponent<RawImage>() is RawImage image ? "uv " + image.uvRect.x.ToString("0.00", CultureInfo.InvariantCulture)
 					: t.GetComponent<Button>() is Button b ? (b.interactable ? "button" : "button, can't be clicked")
 					: t.GetComponent<Collider2D>() != null ? "collider" : null;

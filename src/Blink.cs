@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class Blink : MonoBehaviour
 {
@@ -19,10 +20,12 @@ public class Blink : MonoBehaviour
 
     IEnumerator Blink_Run()
     {
-        // The first toggle happens on Start, then one every mBlinkTime seconds.
+        // The first toggle happens on Start, then one every mBlinkTime seconds. The graphic is
+        // toggled, not the object: deactivating the object would stop this coroutine.
+        Graphic graphic = GetComponent<Graphic>();
         while (true)
         {
-            this.gameObject.SetActive(!this.gameObject.activeSelf);
+            graphic.enabled = !graphic.enabled;
             yield return new WaitForSeconds(mBlinkTime);
         }
     }

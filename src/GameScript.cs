@@ -93,7 +93,7 @@ public class GameScript : MonoBehaviour {
 		m_current_adcount = PlayerPrefs.GetInt (PLAYERPREFS_ADCOUNT, -1);
 		if (m_current_adcount == -1) {
 			m_current_adcount = UnityEngine.Random.Range (m_min_adcount, m_max_adcount);
-			PlayerPrefs.SetInt (PLAYERPREFS_ADCOUNT, -1);
+			PlayerPrefs.SetInt (PLAYERPREFS_ADCOUNT, m_current_adcount);
 		}
 
 		m_bestscore = PlayerPrefs.GetInt (PLAYERPREFS_BESTSCORE, 0);
@@ -161,7 +161,7 @@ public class GameScript : MonoBehaviour {
 	/// </summary>
 	IEnumerator Particle_Run () {
 		int i = -1;
-		while (!m_gameover) {
+		while (!m_gameover && m_particleInstance.Count > 0) {
 			i++;
 			if (i >= m_particleInstance.Count) {
 				i = 0;
@@ -320,7 +320,7 @@ public class GameScript : MonoBehaviour {
 			m_hurdle [latestIndex] [i].transform.localPosition = rPos;
 		}
 
-		m_ball.transform.localEulerAngles = Vector3.one;
+		m_ball.transform.localEulerAngles = Vector3.zero;
 
 		m_score++;
 		SetScoreInGame (m_score);

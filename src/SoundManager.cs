@@ -90,7 +90,7 @@ public class SoundManager : Singleton<SoundManager> {
 			return;
 		}
 		_music.clip = audioClip;
-		_music.volume = 0.5f;
+		_music.volume = 0.5f * PlayerPrefs.GetInt("BGM",1);
 		_music.Play();
 	}
 	public void PlayMusic(int index){

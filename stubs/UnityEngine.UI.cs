@@ -1,16 +1,18 @@
-// Stand-in for Unity's UI (UnityEngine.UI): a Text's string, a RawImage's uvRect and colour, a Button's
-// interactable flag and its onClick listeners. Nothing is drawn.
+// Stand-in for Unity's UI (UnityEngine.UI): a Graphic's enabled flag, a Text's string, a RawImage's
+// uvRect and colour, a Button's interactable flag and its onClick listeners. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.UI
 {
-	public class Text : Component
+	public class Graphic : Behaviour { }
+
+	public class Text : Graphic
 	{
 		public string text = "";
 	}
 
-	public class RawImage : Component
+	public class RawImage : Graphic
 	{
 		public Rect uvRect = new Rect(0, 0, 1, 1);
 		public Color color = Color.white;

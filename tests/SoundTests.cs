@@ -52,6 +52,7 @@ public class SoundTests
 		Assert.Equal(0, PlayerPrefs.GetInt("BGM", 1));
 		SoundManager fresh = new GameObject().AddComponent<SoundManager>();
 		fresh.AddSfx(new AudioClip("sfx0"));
-		Assert.Equal("play sfx0 (volume 0)\n", Capture(() => fresh.PlaySfx(0)));
+		fresh.AddMusic(new AudioClip("bgm0"));
+		Assert.Equal("play sfx0 (volume 0)\nplay bgm0 (volume 0)\n", Capture(() => { fresh.PlaySfx(0); fresh.PlayMusic(0); }));
 	}
 }
