@@ -155,7 +155,7 @@ public class Game : MonoBehaviour {
 
 		m_keyCount = PlayerPrefs.GetInt("keyCount", 0);
 		m_uiContinueText.text = "CONTINUE\n" + m_keyCount.ToString();
-		m_uiContinue.interactable = m_keyCount != 0 ? true : false;
+		m_uiContinue.interactable = m_keyCount != 0;
 	}
 
 	void Update () {
@@ -561,7 +561,7 @@ public class Game : MonoBehaviour {
 		--m_keyCount;
 		PlayerPrefs.SetInt("keyCount", m_keyCount);
 		m_uiContinueText.text = "CONTINUE\n" + m_keyCount.ToString();
-		m_uiContinue.interactable = m_keyCount != 0 ? true : false;
+		m_uiContinue.interactable = m_keyCount != 0;
 
 		Singleton<SoundManager>.Instance.PlaySfx(3);
 
@@ -608,21 +608,21 @@ public class Game : MonoBehaviour {
 
 	private IEnumerator ShareScreenshot()
 	{
-		string filename = string.Format($"screen_{DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss")}.png");
+		string filename = $"screen_{DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss")}.png";
 		ScreenCapture.CaptureScreenshot(filename);
 		string fullpath = Application.persistentDataPath + "/" + filename;
 		// CaptureScreenshot writes the file later, so this waits a frame at a time until it
 		// exists.
 		while(!System.IO.File.Exists(fullpath))
 		{
-			Debug.Log($"Screenshot wait!!");
+			Debug.Log("Screenshot wait!!");
 			yield return null;
 		}
 
-		string msg = string.Format($"Look at my score. It's a whopping {m_score} points.");
-		GeneralShare.ShareAndroidImageWithText(fullpath, $"Remember WHACK A MOLE", msg, null);
+		string msg = $"Look at my score. It's a whopping {m_score} points.";
+		GeneralShare.ShareAndroidImageWithText(fullpath, "Remember WHACK A MOLE", msg, null);
 
-		Debug.Log($"Screenshot success!!");
+		Debug.Log("Screenshot success!!");
 	}
 
 	void AddScoreToLeaderBoard(int score)

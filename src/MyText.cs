@@ -25,8 +25,8 @@ public class MyText : MonoBehaviour
             RawImage image = go.GetComponent<RawImage>();
             Rect rect = image.uvRect;
             // Space uses the last sheet cell; 'C' gives 2 * 0.03703704 = 0.07407408.
-            if(bt[i] == (byte)' ') rect.x = 1.0f - 0.03703704f;
-            else rect.x = 0.03703704f * (bt[i] - (byte)'A');
+            if(bt[i] == ' ') rect.x = 1.0f - 0.03703704f;
+            else rect.x = 0.03703704f * (bt[i] - 'A');
             image.uvRect = rect;
             image.color = m_color;
         }

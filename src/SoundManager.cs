@@ -109,13 +109,13 @@ public class SoundManager : Singleton<SoundManager> {
 		int set = (on)?1:0;
 		PlayerPrefs.SetInt("BGM",set);
 		// Muting only sets volume to zero; the track keeps running underneath.
-		_music.volume = (float)set;
+		_music.volume = set;
 	}
 	public void SetEnableSE(bool on){
 		int set = (on)?1:0;
 		PlayerPrefs.SetInt("SE",set);
 		for(int i=0,max=(int)_maxCount; i<max; i++){
-			_sfx[i].volume = (float)set;
+			_sfx[i].volume = set;
 		}
 	}
 }
