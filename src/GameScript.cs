@@ -201,8 +201,8 @@ public class GameScript : MonoBehaviour {
 		// Keeps the camera between 1 and 3.5 units above the ball.
 		if ((cameraLocalPosition.y - 3.5f) > ballLocalPosition.y) {
 			cameraLocalPosition.y = ballLocalPosition.y + 3.5f;
-		} else if ((Camera.main.transform.localPosition.y + (-1.0f)) < ballLocalPosition.y) {
-			cameraLocalPosition.y = ballLocalPosition.y - -1.0f;
+		} else if ((cameraLocalPosition.y - 1.0f) < ballLocalPosition.y) {
+			cameraLocalPosition.y = ballLocalPosition.y + 1.0f;
 		}
 
 		// Clamps the camera to ±7.2 horizontally and 0 to 100 vertically, wherever the ball is.
