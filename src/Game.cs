@@ -10,7 +10,7 @@ using UnityEngine.Advertisements;
 
 /// <summary>
 /// Runs the round loop: ShowMole picks moles, UserClick unlocks the slots, OnSlot records taps,
-/// ShowHit replays and scores them, and readyReat resets for the next round.
+/// ShowHit replays and scores them, and ReadyNextRound resets for the next round.
 /// </summary>
 public class Game : MonoBehaviour {
 	public Mole[] _mole;
@@ -261,7 +261,7 @@ public class Game : MonoBehaviour {
 		}
 
 		// The mosaic hides the moles at its peak (Step2), then UserClick starts after it clears.
-		StartCoroutine(_mosaicEffect.SetMosaic(Step2, Step2Complite));
+		StartCoroutine(_mosaicEffect.SetMosaic(Step2, Step2Complete));
 	}
 
 	void Step2() {
@@ -276,7 +276,7 @@ public class Game : MonoBehaviour {
 		_slotIndex.Clear();
 	}
 
-	void Step2Complite()
+	void Step2Complete()
 	{
 		StartCoroutine(UserClick());
 	}
@@ -444,9 +444,9 @@ public class Game : MonoBehaviour {
 			}
 			yield return new WaitForSeconds(0.5f);
 		}
-		// Loops back to the next round: readyReat resets at the mosaic peak and Step1 starts it
+		// Loops back to the next round: ReadyNextRound resets at the mosaic peak and Step1 starts it
 		// after.
-		StartCoroutine(_mosaicEffect.SetMosaic(readyReat, Step1));
+		StartCoroutine(_mosaicEffect.SetMosaic(ReadyNextRound, Step1));
 	}
 
 	void InitGameDiff()
@@ -467,7 +467,7 @@ public class Game : MonoBehaviour {
 		++m_diffStepBalanceIndex;
 	}
 
-	void readyReat() {
+	void ReadyNextRound() {
 
 		m_flagLockSlot = true;
 
@@ -503,9 +503,9 @@ public class Game : MonoBehaviour {
 		m_uiScore.text = str;
 	}
 
-	void compliteMosaic()
+	void completeMosaic()
 	{
-		Debug.Log("compliteMosaic");
+		Debug.Log("completeMosaic");
 	}
 
 	void StartGame()
@@ -569,7 +569,7 @@ public class Game : MonoBehaviour {
 		_currentTime = 1.0f;
 		m_uiPopupGameOver.SetActive(false);
 
-		StartCoroutine(_mosaicEffect.SetMosaic(readyReat, Step1));
+		StartCoroutine(_mosaicEffect.SetMosaic(ReadyNextRound, Step1));
 	}
 
 	public void OnPlay()
@@ -587,7 +587,7 @@ public class Game : MonoBehaviour {
 		AddScoreToLeaderBoard(m_score);
 
 		Singleton<SoundManager>.Instance.PlaySfx(3);
-		PlayGamesPlatform.Instance.ShowLeaderboardUI(Singleton<GameManager>.Instance.ID_LEARDERBOARD);
+		PlayGamesPlatform.Instance.ShowLeaderboardUI(Singleton<GameManager>.Instance.ID_LEADERBOARD);
 	}
 
 	public void OnShare()
@@ -630,7 +630,7 @@ public class Game : MonoBehaviour {
 		// Scores are only sent for a signed-in user; otherwise nothing is reported.
 		if (Social.localUser.authenticated)
         {
-            Social.ReportScore(score, Singleton<GameManager>.Instance.ID_LEARDERBOARD, success => {
+            Social.ReportScore(score, Singleton<GameManager>.Instance.ID_LEADERBOARD, success => {
                 if (success) {
                     Debug.Log("Update Score Success");
 				} else {

@@ -6,5 +6,5 @@ public class GameManager : Singleton<GameManager>
 	/// <summary>
 	/// Leaderboard ID passed to both score reporting and the leaderboard UI.
 	/// </summary>
-	public string ID_LEARDERBOARD = "-";
+	public string ID_LEADERBOARD = "-";
 }

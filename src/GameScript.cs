@@ -23,7 +23,7 @@ public class GameScript : MonoBehaviour {
 	bool m_gameover = false;
 	Vector3 m_ballStartPosition;
 	Vector3 m_cameraStartPosition;
-	bool m_flag = true;
+	bool m_movingRight = true;
 	bool m_up = false;
 	float m_upLimit = -3.1f;
 	int m_score = 0;
@@ -81,7 +81,7 @@ public class GameScript : MonoBehaviour {
 
 		// Picks a random first direction: true moves the ball right, false moves it left. The
 		// direction flips on every jump.
-		m_flag = (UnityEngine.Random.Range (0.0f, 1.0f) > 0.5f);
+		m_movingRight = (UnityEngine.Random.Range (0.0f, 1.0f) > 0.5f);
 
 		Vector3 t = m_ball.transform.localPosition;
 		t.x = -10.0f;
@@ -138,9 +138,9 @@ public class GameScript : MonoBehaviour {
 		
 		if (m_particle) {
 			for (int i = 0; i < 10; i++) {
-				GameObject partcile = Instantiate (m_particle);
-				partcile.SetActive (false);
-				m_particleInstance.Add (partcile);
+				GameObject particle = Instantiate (m_particle);
+				particle.SetActive (false);
+				m_particleInstance.Add (particle);
 			}
 		}
 
@@ -227,7 +227,7 @@ public class GameScript : MonoBehaviour {
 		}
 
 		//공 직진 좌우이동
-		float deltaX = m_flag ? m_b1 : -m_b1;
+		float deltaX = m_movingRight ? m_b1 : -m_b1;
 		deltaX *= Time.deltaTime;
 		float x = m_ball.gameObject.transform.localPosition.x + deltaX;
 
@@ -285,7 +285,7 @@ public class GameScript : MonoBehaviour {
 		float sumDegree = 0.0f;
 
 		while (sumDegree < 180.0f) {
-			float degree = m_flag ? degreePerOneGlobal : -degreePerOneGlobal;
+			float degree = m_movingRight ? degreePerOneGlobal : -degreePerOneGlobal;
 			Vector3 newPos = RotatePointAroundPivot (m_ball.gameObject.transform.localPosition, center,
 				new Vector3 (0.0f, 0.0f, degree));
 			m_ball.gameObject.transform.localPosition = newPos;
@@ -294,7 +294,7 @@ public class GameScript : MonoBehaviour {
 
 			// Always adds the unsigned step, so the loop ends once at least 180 degrees have
 			// turned. The last step may overshoot.
-			sumDegree += m_flag ? degree : -degree;
+			sumDegree += m_movingRight ? degree : -degree;
 
 			yield return new WaitForEndOfFrame ();
 		}
@@ -305,7 +305,7 @@ public class GameScript : MonoBehaviour {
 		// jump 1 moves row 1 above row 0, and so on.
 		int latestIndex = m_score % m_hurdle.Count;
 		m_rotating = false;
-		m_flag = !m_flag;
+		m_movingRight = !m_movingRight;
 
 		// Keeps m_wall 1.2 below m_upLimit. OnRetry restores the same offset with -4.2 against
 		// -3.0.
@@ -431,7 +431,7 @@ public class GameScript : MonoBehaviour {
 		m_gameover = false;
 		m_rotating = false;
 		// The direction alternates between retries instead of being random as in Start.
-		m_flag = !m_flag;
+		m_movingRight = !m_movingRight;
 		m_score = 0;
 
 		m_wall.transform.localPosition = new Vector3 (m_wall.transform.localPosition.x, -4.2f, m_wall.transform.localPosition.z);

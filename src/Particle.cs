@@ -31,14 +31,14 @@ public class Particle : MonoBehaviour {
 		Vector3 scale = gameObject.transform.localScale;
 		scale.x = scale.y = scale.z = 50.0f;
 		gameObject.transform.localScale = scale;
-		StartCoroutine ("ShowPopup");
+		StartCoroutine ("FadeOut");
 	}
 
 	/// <summary>
 	/// Runs 30 steps of 0.05 s. Alpha reaches 0 after 10 steps, and scale bottoms out at 1 after
 	/// 25.
 	/// </summary>
-	IEnumerator ShowPopup() {
+	IEnumerator FadeOut() {
 		Vector3 scale = gameObject.transform.localScale;
 
 		for (int i = 0; i < 30; i++) {
