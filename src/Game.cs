@@ -97,7 +97,7 @@ public class Game : MonoBehaviour {
 			m_diffStepBalance.Add(0);
 		}
 
-		for(int i = 0; i < MAX_SHOWCOUNT; ++i)
+		for(int i = 0; i < 10; ++i)
 		{
 			m_diffStepBalance.Add(1);
 		}
